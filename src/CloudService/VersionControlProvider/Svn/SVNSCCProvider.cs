@@ -55,7 +55,7 @@ namespace Kingdee.BOS.VersionControl
                 }
             }
             status = this.GetCheckOutStatus(item);
-            SvnIDEStatus.DymStatus.Add(item, status.ToString());
+            SvnIDEStatus.DymStatus[item] = status.ToString();
             return status;
         }
 
@@ -407,7 +407,7 @@ namespace Kingdee.BOS.VersionControl
                                     catch
                                     {
                                         List<string> update = new List<string>();
-                                        update.Add(item.Substring(0, item.LastIndexOf("\\")));
+                                        update.Add(item.Substring(0, item.LastIndexOf(Path.DirectorySeparatorChar)));
                                         update.Add(item);
                                         this.svnClient.Update(update);
                                         this.svnClient.Commit(update, svnArgs);
@@ -416,7 +416,7 @@ namespace Kingdee.BOS.VersionControl
                                 else
                                 {
                                     List<string> update = new List<string>();
-                                    update.Add(item.Substring(0, item.LastIndexOf("\\")));
+                                    update.Add(item.Substring(0, item.LastIndexOf(Path.DirectorySeparatorChar)));
                                     update.Add(item);
                                     this.svnClient.Update(update);
                                     this.svnClient.Commit(update, svnArgs);
@@ -613,7 +613,7 @@ namespace Kingdee.BOS.VersionControl
                 if ((status == CheckOutStatus.CheckedIn && !bExist) || (status == CheckOutStatus.CheckedOutToMe && !bExist) || status == CheckOutStatus.CanCheckIn)
                 {
                     itemsTree.Add(sourcePath);
-                    this.GetItemsTree(sourcePath.Substring(0, sourcePath.LastIndexOf("\\")), itemsTree);
+                    this.GetItemsTree(sourcePath.Substring(0, sourcePath.LastIndexOf(Path.DirectorySeparatorChar)), itemsTree);
                 }
             }
         }
@@ -851,8 +851,8 @@ namespace Kingdee.BOS.VersionControl
                 this.svnClient.GetInfo(new Uri(strServerItem), out re);
                 string res = re.Uri.ToString();
                 res = res.Replace(this.svnConfig.SVNUrl, "");
-                res = res.Replace("/", "\\");
-                if (res.StartsWith("\\"))
+                res = res.Replace('/', Path.DirectorySeparatorChar);
+                if (res.StartsWith(Path.DirectorySeparatorChar.ToString()))
                 {
                     res = res.Substring(1);
                 }
@@ -1296,14 +1296,14 @@ namespace Kingdee.BOS.VersionControl
         /// <summary>
         /// 获取制定时间、范围的日志
         /// </summary>
-        /// <param name="path"></param>
+        /// <param name="svnPath"></param>
         /// <param name="startDateTime"></param>
         /// <param name="endDateTime"></param>
         /// <param name="isSvnPath"></param>
         /// <param name="author"></param>
         /// <param name="count"></param>
         /// <returns></returns>
-        private List<SCCLogInfo> GetLog(string path, DateTime startDateTime, DateTime endDateTime, bool isSvnPath, List<string> author = null, int count = 200)
+        private List<SCCLogInfo> GetLog(string svnPath, DateTime startDateTime, DateTime endDateTime, bool isSvnPath, List<string> author = null, int count = 200)
         {
             List<SCCLogInfo> logs = new List<SCCLogInfo>();
             if (startDateTime > endDateTime)
@@ -1317,11 +1317,11 @@ namespace Kingdee.BOS.VersionControl
             {
                 if (isSvnPath)
                 {
-                    this.svnClient.GetLog(new Uri(path), new SharpSvn.SvnLogArgs(range), out ce);
+                    this.svnClient.GetLog(new Uri(svnPath), new SharpSvn.SvnLogArgs(range), out ce);
                 }
                 else
                 {
-                    this.svnClient.GetLog(this.svnClient.GetUriFromWorkingCopy(path), new SharpSvn.SvnLogArgs(range), out ce);
+                    this.svnClient.GetLog(this.svnClient.GetUriFromWorkingCopy(svnPath), new SharpSvn.SvnLogArgs(range), out ce);
                 }
             }
             catch (Exception)
