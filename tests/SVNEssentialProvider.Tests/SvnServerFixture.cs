@@ -68,6 +68,17 @@ namespace Kingdee.BOS.VersionControl.Tests
             return config.CreateSCCProvider().CreateWorkSpace(url, dir, user, depth).CreateSCCProvider();
         }
 
+        /// <summary>
+        /// Writes a file, and its folders, in the provider's working copy; its full path.
+        /// </summary>
+        public static string Write(ISCCProvider provider, string name, string text)
+        {
+            string path = Path.Combine(((SVNConfiguration)provider.Configuration).LocalDir, name);
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            File.WriteAllText(path, text);
+            return path;
+        }
+
         public void Dispose()
         {
             this.server.Kill();
