@@ -5,20 +5,11 @@ using Xunit;
 
 namespace Kingdee.BOS.VersionControl.Tests
 {
-    [Collection("svnserve")]
-    public class CheckInCycleTests
+    public class CheckInCycleTests : RepositoryTests
     {
-        private readonly SvnServerFixture server;
-
-        private readonly string url;
-
-        private readonly ISCCProvider alice;
-
         public CheckInCycleTests(SvnServerFixture server)
+            : base(server)
         {
-            this.server = server;
-            this.url = server.NewRepository();
-            this.alice = server.NewWorkspace(this.url, "alice");
         }
 
         private string Committed(string name, string text)
@@ -122,7 +113,7 @@ namespace Kingdee.BOS.VersionControl.Tests
         {
             string a = this.Committed("a.txt", "one\n");
             ISCCProvider bob = this.server.NewWorkspace(this.url, "bob");
-            string b = Path.Combine(((SVNConfiguration)bob.Configuration).LocalDir, "a.txt");
+            string b = SvnServerFixture.Local(bob, "a.txt");
             Assert.True(bob.CanCheckOutExclusively(new[] { b }).Successful);
             this.alice.CheckOut(new[] { a });
             SCCResult result = bob.CanCheckOutExclusively(new[] { b });

@@ -9,22 +9,13 @@ namespace Kingdee.BOS.VersionControl.Tests
     /// <summary>
     /// a.txt: r1 "one" by alice, r2 "two" by alice, r3 "three" by bob; r4 sub/f.dym by alice.
     /// </summary>
-    [Collection("svnserve")]
-    public class HistoryTests
+    public class HistoryTests : RepositoryTests
     {
-        private readonly SvnServerFixture server;
-
-        private readonly string url;
-
-        private readonly ISCCProvider alice;
-
         private readonly string a;
 
         public HistoryTests(SvnServerFixture server)
+            : base(server)
         {
-            this.server = server;
-            this.url = server.NewRepository();
-            this.alice = server.NewWorkspace(this.url, "alice");
             this.a = SvnServerFixture.Write(this.alice, "a.txt", "one\n");
             this.alice.CheckIn(new[] { this.a }, "one");
             this.alice.CheckOut(new[] { this.a });
@@ -120,7 +111,7 @@ namespace Kingdee.BOS.VersionControl.Tests
             Assert.Equal("one\n", File.ReadAllText(this.a));
             this.alice.CheckIn(new[] { this.a }, "back to one");
             ISCCProvider bob = this.server.NewWorkspace(this.url, "bob");
-            Assert.Equal("one\n", File.ReadAllText(Path.Combine(((SVNConfiguration)bob.Configuration).LocalDir, "a.txt")));
+            Assert.Equal("one\n", File.ReadAllText(SvnServerFixture.Local(bob, "a.txt")));
         }
     }
 }

@@ -73,10 +73,18 @@ namespace Kingdee.BOS.VersionControl.Tests
         /// </summary>
         public static string Write(ISCCProvider provider, string name, string text)
         {
-            string path = Path.Combine(((SVNConfiguration)provider.Configuration).LocalDir, name);
+            string path = Local(provider, name);
             Directory.CreateDirectory(Path.GetDirectoryName(path));
             File.WriteAllText(path, text);
             return path;
+        }
+
+        /// <summary>
+        /// The full path of a name in the provider's working copy.
+        /// </summary>
+        public static string Local(ISCCProvider provider, string name)
+        {
+            return Path.Combine(((SVNConfiguration)provider.Configuration).LocalDir, name);
         }
 
         public void Dispose()
@@ -84,6 +92,26 @@ namespace Kingdee.BOS.VersionControl.Tests
             this.server.Kill();
             this.server.WaitForExit();
             Directory.Delete(this.root, true);
+        }
+    }
+
+    /// <summary>
+    /// A test over a new repository, with alice's working copy of it.
+    /// </summary>
+    [Collection("svnserve")]
+    public abstract class RepositoryTests
+    {
+        protected readonly SvnServerFixture server;
+
+        protected readonly string url;
+
+        protected readonly ISCCProvider alice;
+
+        protected RepositoryTests(SvnServerFixture server)
+        {
+            this.server = server;
+            this.url = server.NewRepository();
+            this.alice = server.NewWorkspace(this.url, "alice");
         }
     }
 

@@ -5,22 +5,13 @@ using Xunit;
 
 namespace Kingdee.BOS.VersionControl.Tests
 {
-    [Collection("svnserve")]
-    public class WorkspaceTests
+    public class WorkspaceTests : RepositoryTests
     {
-        private readonly SvnServerFixture server;
-
-        private readonly string url;
-
-        private readonly ISCCProvider alice;
-
         private readonly string a;
 
         public WorkspaceTests(SvnServerFixture server)
+            : base(server)
         {
-            this.server = server;
-            this.url = server.NewRepository();
-            this.alice = server.NewWorkspace(this.url, "alice");
             this.a = SvnServerFixture.Write(this.alice, "a.txt", "one\ntwo\n");
             this.alice.CheckIn(new[] { this.a }, "a");
         }
@@ -31,7 +22,7 @@ namespace Kingdee.BOS.VersionControl.Tests
         private void BobCommits(string text)
         {
             ISCCProvider bob = this.server.NewWorkspace(this.url, "bob");
-            string b = Path.Combine(((SVNConfiguration)bob.Configuration).LocalDir, "a.txt");
+            string b = SvnServerFixture.Local(bob, "a.txt");
             bob.CheckOut(new[] { b });
             File.WriteAllText(b, text);
             bob.CheckIn(new[] { b }, "bob");
