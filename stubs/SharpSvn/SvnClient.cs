@@ -60,7 +60,7 @@ namespace SharpSvn
 
         public bool Commit(ICollection<string> paths, SvnCommitArgs args)
         {
-            return this.Run(args, paths, "commit", "--message=" + args.LogMessage) != null;
+            return this.Run(args, paths, "commit", "--force-log", "--message=" + args.LogMessage) != null;
         }
 
         public bool Add(string path, SvnAddArgs args)
