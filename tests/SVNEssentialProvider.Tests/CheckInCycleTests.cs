@@ -86,6 +86,15 @@ namespace Kingdee.BOS.VersionControl.Tests
             Assert.False(this.alice.ServerItemExists(b));
             Assert.Equal(CheckOutStatus.CanCheckIn, this.alice.GetCheckOutStatus(b));
             Assert.True(this.alice.ServerItemExists(c));
+
+            string d = SvnServerFixture.Write(this.alice, "d.txt", "d\n");
+            string e = SvnServerFixture.Write(this.alice, "e.txt", "e\n");
+            this.alice.AddSvn(new[] { d, e }, true, "add d e");
+            Assert.True(this.alice.ServerItemExists(d) && this.alice.ServerItemExists(e));
+
+            SVNConfiguration wrong = new SVNConfiguration { SVNUser = "alice", SVNPsw = "wrong", SVNUrl = this.url, LocalDir = Path.GetDirectoryName(a) };
+            string f = SvnServerFixture.Write(this.alice, "f.txt", "f\n");
+            Assert.ThrowsAny<Exception>(() => wrong.CreateSCCProvider().AddSvn(new[] { f }, true, "add f"));
         }
 
         [Fact]
@@ -95,6 +104,11 @@ namespace Kingdee.BOS.VersionControl.Tests
             this.alice.Delete(new[] { a }, true, "delete a");
             Assert.False(this.alice.ServerItemExists(a));
             Assert.False(File.Exists(a));
+
+            string b = this.Committed("b.txt", "b\n");
+            this.alice.CheckOut(new[] { b });
+            this.alice.Delete(new[] { b }, true, "delete b");
+            Assert.False(this.alice.ServerItemExists(b));
         }
 
         [Fact]

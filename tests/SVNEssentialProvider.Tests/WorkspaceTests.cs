@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using Xunit;
 
 namespace Kingdee.BOS.VersionControl.Tests
@@ -52,18 +53,22 @@ namespace Kingdee.BOS.VersionControl.Tests
             Assert.Equal(this.url, project.SVNUrl);
             Assert.Equal(Path.Combine(root, "project"), project.LocalDir);
             Assert.Equal(CheckOutStatus.CheckedIn, project.CreateSCCProvider().GetCheckOutStatus(Path.Combine(root, "project", "a.txt")));
+            Assert.True(this.alice.ServerItemExists(this.a));
         }
 
         [Fact]
         public void GetBringsOthersChangesAndRaisesConflicts()
         {
             List<string> got = new List<string>(), conflicts = new List<string>();
+            List<UpdateStatus> statuses = new List<UpdateStatus>();
             this.alice.Getting += (s, e) => got.Add(e.ItemInfo.LocalItem);
+            this.alice.Getting += (s, e) => statuses.Add(e.Status);
             this.alice.Conflicting += (s, e) => conflicts.Add(e.ItemInfo.LocalItem);
             this.BobCommits("one\ntwo\nthree\n");
             Assert.True(this.alice.Get(new[] { this.a }, "T", SCCRecursionType.VersionControl, OverridePolicy.OverrideNone).Successful);
             Assert.Equal("one\ntwo\nthree\n", File.ReadAllText(this.a));
             Assert.Equal(new[] { this.a }, got);
+            Assert.Equal(UpdateStatus.OK, statuses.Single());
 
             this.BobCommits("one\ntwo\nfour\n");
             Assert.True(this.alice.Get(new[] { Path.GetDirectoryName(this.a) }, SCCRecursionType.Project).Successful);
@@ -74,6 +79,12 @@ namespace Kingdee.BOS.VersionControl.Tests
             this.alice.Get(new[] { this.a }, "T", SCCRecursionType.VersionControl, OverridePolicy.OverrideNone);
             Assert.Equal(new[] { this.a }, conflicts);
             Assert.Equal("one\ntwo\nbob\n", File.ReadAllText(this.a));
+
+            File.WriteAllText(this.a, "one\ntwo\nalice\n");
+            this.BobCommits("one\ntwo\nbob again\n");
+            this.alice.Get(new[] { this.a }, SCCRecursionType.Project);
+            this.alice.Get(new[] { this.a }, SCCRecursionType.Project);
+            Assert.Equal(UpdateStatus.Conflict, statuses.Last());
         }
 
         [Fact]

@@ -59,6 +59,7 @@ namespace Kingdee.BOS.VersionControl
         Delete,
         OK,
         Add,
-        Unknown
+        Unknown,
+        Conflict
     }
 }

@@ -642,6 +642,7 @@ namespace Kingdee.BOS.VersionControl
                             {
                                 //签出人自己删除文件 先进行撤销操作
                                 this.Undo(new string[] { item }, true);
+                                status = this.GetSVNCheckOutStatus(item);
                             }
                         }
                         if (status == CheckOutStatus.CheckedIn || status == CheckOutStatus.Locked)
@@ -1106,11 +1107,11 @@ namespace Kingdee.BOS.VersionControl
             switch (act)
             {
                 case SharpSvn.SvnNotifyAction.UpdateCompleted:
-                    return UpdateStatus.Delete;
-                case SharpSvn.SvnNotifyAction.SkipConflicted:
                     return UpdateStatus.OK;
+                case SharpSvn.SvnNotifyAction.SkipConflicted:
+                    return UpdateStatus.Conflict;
                 case SharpSvn.SvnNotifyAction.Delete:
-                    return UpdateStatus.Add;
+                    return UpdateStatus.Delete;
                 default:
                     return UpdateStatus.Unknown;
             }
@@ -1195,6 +1196,8 @@ namespace Kingdee.BOS.VersionControl
                 client.Authentication.Clear();
                 this.svnClient.Authentication.ClearAuthenticationCache();
                 this.svnClient.Authentication.Clear();
+                this.svnClient.Authentication.UserNamePasswordHandlers += Authentication_UserNamePasswordHandlers;
+                this.svnClient.Authentication.SslServerTrustHandlers += Authentication_SslServerTrustHandlers;
                 client.Authentication.UserNamePasswordHandlers += (s, e) =>
                 {
                     e.UserName = tempConfig.SVNUser;
@@ -1684,6 +1687,8 @@ namespace Kingdee.BOS.VersionControl
                 client.Authentication.Clear();
                 this.svnClient.Authentication.ClearAuthenticationCache();
                 this.svnClient.Authentication.Clear();
+                this.svnClient.Authentication.UserNamePasswordHandlers += Authentication_UserNamePasswordHandlers;
+                this.svnClient.Authentication.SslServerTrustHandlers += Authentication_SslServerTrustHandlers;
                 client.Authentication.UserNamePasswordHandlers += (s, e) =>
                 {
                     e.UserName = tempConfig.SVNUser;
@@ -1844,7 +1849,7 @@ namespace Kingdee.BOS.VersionControl
                         SharpSvn.SvnCommitArgs committArgs = new SharpSvn.SvnCommitArgs();
                         committArgs.LogMessage = comment;
                         committArgs.Depth = SharpSvn.SvnDepth.Infinity;
-                        this.svnClient.Commit(items.ToArray(), committArgs);
+                        this.svnClient.Commit(new string[] { item }, committArgs);
                     }
                 }
                 catch (Exception ex)
@@ -1867,6 +1872,10 @@ namespace Kingdee.BOS.VersionControl
                             }
                         }
                     }
+                    else
+                    {
+                        throw ex;
+                    }
                 }
             }
         }
@@ -1888,6 +1897,7 @@ namespace Kingdee.BOS.VersionControl
             else
             {
                 threadToKill?.Abort();
+                throw new TimeoutException("svn提交超时!");
             }
         }
 
