@@ -1760,28 +1760,28 @@ namespace Kingdee.BOS.VersionControl
                 committArgs.Depth = SharpSvn.SvnDepth.Infinity;
                 if (items.Count() > 0)
                 {
-                    string sss = Path.GetDirectoryName(items[0]);
-                    string sss1 = Path.GetDirectoryName(sss);
-                    string sss2 = Path.GetDirectoryName(sss1);
-                    if (Directory.Exists(sss2))
+                    string folder = Path.GetDirectoryName(items[0]);
+                    string parentFolder = Path.GetDirectoryName(folder);
+                    string grandparentFolder = Path.GetDirectoryName(parentFolder);
+                    if (Directory.Exists(grandparentFolder))
                     {
-                        if (sss2.Contains(this.svnConfig.LocalDir))
+                        if (grandparentFolder.Contains(this.svnConfig.LocalDir))
                         {
-                            SvnResolve(sss2);
+                            SvnResolve(grandparentFolder);
                         }
                     }
-                    if (Directory.Exists(sss1))
+                    if (Directory.Exists(parentFolder))
                     {
-                        if (sss1.Contains(this.svnConfig.LocalDir))
+                        if (parentFolder.Contains(this.svnConfig.LocalDir))
                         {
-                            SvnResolve(sss1);
+                            SvnResolve(parentFolder);
                         }
                     }
-                    if (Directory.Exists(sss))
+                    if (Directory.Exists(folder))
                     {
-                        if (sss.Contains(this.svnConfig.LocalDir))
+                        if (folder.Contains(this.svnConfig.LocalDir))
                         {
-                            SvnResolve(sss);
+                            SvnResolve(folder);
                         }
                     }
                 }
