@@ -369,8 +369,7 @@ namespace Kingdee.BOS.VersionControl
                                 Action action = () =>
                                 CheckInAction(commitItems.Select(c => c.Key).ToArray(), svnArgs);
 
-                                Action nowAction = action;
-                                CallWithTimeout(nowAction, 3000);
+                                CallWithTimeout(action, 3000);
 
                             }
                             else
