@@ -1178,7 +1178,7 @@ namespace Kingdee.BOS.VersionControl
         {
 
             Uri uri = new Uri(remoteUri);
-            var tempConfig = (this.Configuration as SVNConfiguration);
+            var tempConfig = this.svnConfig;
 
             var tempLocalConfig = new SVNConfiguration()
             {
@@ -1669,7 +1669,7 @@ namespace Kingdee.BOS.VersionControl
         public SCCConfiguration CreateWorkSpace(string remoteUri, string localDir, string wpName, SCCRecursionType sccRecursionType = SCCRecursionType.VersionControl)
         {
             Uri uri = new Uri(remoteUri);
-            var tempConfig = (this.Configuration as SVNConfiguration);
+            var tempConfig = this.svnConfig;
 
             var tempLocalConfig = new SVNConfiguration()
             {
@@ -1792,8 +1792,8 @@ namespace Kingdee.BOS.VersionControl
                         SvnResolve(item);
                     }
                 }
-                this.Get(items.ToArray(), "T");
-                success = this.svnClient.Commit(items.ToArray(), committArgs);
+                this.Get(items, "T");
+                success = this.svnClient.Commit(items, committArgs);
             }
             catch (Exception ex)
             {
