@@ -127,11 +127,11 @@ namespace Kingdee.BOS.VersionControl
                     {
                         if (e.RemoteContentStatus != SharpSvn.SvnStatus.None)
                         {
-                            checkOutStatus = this.ReveseStatus(e.RemoteContentStatus, e.RemoteLock, remoteStatus);
+                            checkOutStatus = this.ConvertToCheckOutStatus(e.RemoteContentStatus, e.RemoteLock, remoteStatus);
                         }
                         else
                         {
-                            checkOutStatus = this.ReveseStatus(e.LocalContentStatus, e.RemoteLock, remoteStatus);
+                            checkOutStatus = this.ConvertToCheckOutStatus(e.LocalContentStatus, e.RemoteLock, remoteStatus);
                         }
 
                     });
@@ -157,11 +157,11 @@ namespace Kingdee.BOS.VersionControl
                 {
                     if (e.RemoteContentStatus != SharpSvn.SvnStatus.None)
                     {
-                        checkOutStatus = this.ReveseStatus(e.RemoteContentStatus, e.RemoteLock, remoteStatus);
+                        checkOutStatus = this.ConvertToCheckOutStatus(e.RemoteContentStatus, e.RemoteLock, remoteStatus);
                     }
                     else
                     {
-                        checkOutStatus = this.ReveseStatus(e.LocalContentStatus, e.RemoteLock, remoteStatus);
+                        checkOutStatus = this.ConvertToCheckOutStatus(e.LocalContentStatus, e.RemoteLock, remoteStatus);
                     }
 
                 });
@@ -211,7 +211,7 @@ namespace Kingdee.BOS.VersionControl
             return status;
         }
 
-        private CheckOutStatus ReveseStatus(SharpSvn.SvnStatus svnStatus, SharpSvn.SvnLockInfo lockInfo, SCCGetSvnRemoteStatusEventArgs remoteStatus)
+        private CheckOutStatus ConvertToCheckOutStatus(SharpSvn.SvnStatus svnStatus, SharpSvn.SvnLockInfo lockInfo, SCCGetSvnRemoteStatusEventArgs remoteStatus)
         {
             CheckOutStatus status = CheckOutStatus.None;
             switch (svnStatus)
