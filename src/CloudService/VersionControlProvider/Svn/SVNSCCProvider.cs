@@ -1123,8 +1123,8 @@ namespace Kingdee.BOS.VersionControl
 
         public SCCItemInfo GetItemInfo(string item, string verSpec)
         {
-            SCCItemInfo ii = new SCCItemInfo();
-            ii.LocalItem = item;
+            SCCItemInfo itemInfo = new SCCItemInfo();
+            itemInfo.LocalItem = item;
             SharpSvn.SvnInfoEventArgs info;
             var path = item.Replace(svnConfig.LocalDir, "");
             if (path.StartsWith("\\") || path.StartsWith("/"))
@@ -1137,22 +1137,22 @@ namespace Kingdee.BOS.VersionControl
             try
             {
                 this.svnClient.GetInfo(new Uri(itemUrl), out info);
-                ii.ServerItem = info.FullPath;
+                itemInfo.ServerItem = info.FullPath;
 
                 var authorName = info.LastChangeAuthor;
                 if (authorName.StartsWith("rd_"))
                 {
                     authorName = authorName.Substring(3);
                 }
-                ii.Committer = authorName;
-                ii.CommitterTime = info.LastChangeTime;
+                itemInfo.Committer = authorName;
+                itemInfo.CommitterTime = info.LastChangeTime;
             }
             catch
             {
-                return ii;
+                return itemInfo;
             }
 
-            return ii;
+            return itemInfo;
 
         }
 
